@@ -180,7 +180,7 @@ public class GhostScript : MonoBehaviour {
 		case "sepang":
 			s += "15\n";
 			break;
-		case "phillip":
+		case "phillip island":
 			s += "16\n";
 			break;
 		case "valencia":

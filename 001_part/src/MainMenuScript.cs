@@ -240,9 +240,9 @@ public class MainMenuScript : MonoBehaviour {
 	private void LoadSilverstone(){
 		PlayerPrefs.SetString("track", "silverstone");
 		PlayerPrefs.SetFloat("track_time", 1000);
-		PlayerPrefs.SetFloat("gold_time", 1);
-		PlayerPrefs.SetFloat("silver_time", 1);
-		PlayerPrefs.SetFloat("bronze_time", 1);
+		PlayerPrefs.SetFloat("gold_time", 16.5f);
+		PlayerPrefs.SetFloat("silver_time", 18.5f);
+		PlayerPrefs.SetFloat("bronze_time", 20.5f);
 		PlayerPrefs.Save();
 	}
 	

@@ -39,7 +39,7 @@ public class WorldScoresMenuScript : MonoBehaviour
 	/// The position in this array is the track id sent to the server and used by SetupLaps, so the
 	/// order must not change.
 	/// </summary>
-	private string[] tracksName = {"qatar","jerez","estoril","lemans","montmelo","silverstone","assen","sachsenring","mugello","laguna seca","indianapolis","brno","misano","motorland","motegi","sepang","phillip","valencia"};
+	private string[] tracksName = {"qatar","jerez","estoril","lemans","montmelo","silverstone","assen","sachsenring","mugello","laguna seca","indianapolis","brno","misano","motorland","motegi","sepang","phillip island","valencia"};
 	
 	private bool mapPlayable;
 	
@@ -238,8 +238,6 @@ public class WorldScoresMenuScript : MonoBehaviour
 	
 	void LoadPhillip()
 	{
-			// The stored name "phillip island" differs from "phillip" in tracksName, so the lookup
-			// in ResetScores will not find it after a reload.
 			PlayerPrefs.SetString("track","phillip island");
 			PlayerPrefs.SetFloat("track_time",1000.0f);
 			PlayerPrefs.SetFloat("gold_time",17.5f);
