@@ -71,7 +71,8 @@ public class Host {
 					Engine.Log("no keyboard is open");
 					break;
 				}
-				keyboard.text = line.Length > 5 ? line.Substring(line.IndexOf("type") + 5) : "";
+				string text = line.Substring(line.IndexOf("type") + 4);
+				keyboard.text = text.Length > 0 ? text.Substring(1) : "";
 				keyboard.done = true;
 				TouchScreenKeyboard.current = null;
 				Frames(1);
