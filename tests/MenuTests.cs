@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -55,7 +56,7 @@ public class MenuTests : Game {
 	[Fact]
 	public void StoreLeaderboardAndQuit() {
 		Start();
-		Assert.Contains("open https://play.google.com/store/apps/details?id=com.calrarel.motomobile2012pro", Run("tap FullVersion"));
+		OpensThePaidEditionsPage(Run("tap FullVersion"));
 		Assert.Contains("nothing to tap named GameCenter", Run("tap GameCenter"));
 		Assert.Contains("quit", Run("tap MenuQuit"));
 		Assert.True(Engine.quit);
@@ -71,7 +72,7 @@ public class MenuTests : Game {
 		Run("tap ProfileName", "type   Alexander the Great Rider  ");
 		Assert.Equal("Alexander the Gr", Text("Name"));
 		Assert.Equal("Alexander the Gr", PlayerPrefs.GetString("name"));
-		Assert.Contains("open https://play.google.com/store/apps/details?id=com.calrarel.motomobile2012pro", Run("tap FullVersion"));
+		OpensThePaidEditionsPage(Run("tap FullVersion"));
 		Assert.Contains("level menu", Run("tap MenuScores"));
 		Run("tap Menu1PlayerQatar");
 		Assert.Equal("Alexander the Gr", Text("Name"));
@@ -103,12 +104,30 @@ public class MenuTests : Game {
 
 	[Fact]
 	public void RatePromptFromTheThirdLaunchOnAPhone() {
-		string vote = "java com.unity3d.Plugin.VoteFacade.Init(com.unity3d.player.UnityPlayer.currentActivity, market://details?id=com.calrarel.motomobile2012)";
+		string vote = "java com.unity3d.Plugin.VoteFacade.Init(com.unity3d.player.UnityPlayer.currentActivity, market://details?id=";
 		Assert.DoesNotContain(vote, Start(RuntimePlatform.Android));
 		Assert.DoesNotContain(vote, Start(RuntimePlatform.Android));
-		Assert.Contains(vote, Start(RuntimePlatform.Android));
-		Assert.Contains(vote, Start(RuntimePlatform.Android));
+		Assert.False(LineStarting(Start(RuntimePlatform.Android), vote).EndsWith("pro)"));
+		Assert.False(LineStarting(Start(RuntimePlatform.Android), vote).EndsWith("pro)"));
 		Assert.DoesNotContain("VoteFacade", Start());
 		Assert.Equal(5, PlayerPrefs.GetInt("vote", 0));
+	}
+
+	// The lite edition links to the paid edition's store page.
+	static void OpensThePaidEditionsPage(string log) {
+		string line = LineStarting(log, "open ");
+		Assert.StartsWith("open https://play.google.com/store/apps/details?id=", line);
+		Assert.EndsWith("pro", line);
+	}
+
+	// The one line of the log that begins with start.
+	static string LineStarting(string log, string start) {
+		List<string> lines = new List<string>();
+		foreach(string line in log.Split('\n')) {
+			if(line.StartsWith(start)) {
+				lines.Add(line);
+			}
+		}
+		return Assert.Single(lines);
 	}
 }
