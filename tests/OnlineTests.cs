@@ -24,6 +24,11 @@ public class OnlineTests : Game {
 		Until(() => Text("MultiplayerLoading") == "Ready!");
 		Assert.Equal("Name: Ann|Track: jerez|Time: 12345", Text("MultiplayerName") + "|" + Text("MultiplayerTrack") + "|" + Text("MultiplayerTime"));
 		Assert.StartsWith("Ann\n2\n1\nUnknown\n0\n12345\n100 42 0 0\n", File.ReadAllText(DataFile("vs_replay.rep")));
+		Run("tap MenuScoresChallenge", "type 7", "tap ButtonPlay");
+		Assert.Equal("menu", Engine.loadedLevel);
+		Assert.Equal(0, PlayerPrefs.GetInt("multiplayer", 0));
+		Run("tap MenuScoresChallenge", "type 1");
+		Until(() => Text("MultiplayerLoading") == "Ready!");
 		Assert.Contains("level profile", Run("tap ButtonPlay"));
 		Assert.Equal("jerez", PlayerPrefs.GetString("track"));
 		Assert.Equal(1, PlayerPrefs.GetInt("multiplayer", 0));
@@ -50,6 +55,7 @@ public class OnlineTests : Game {
 		PlayerPrefs.SetFloat("qatar_lap1", 12.5f);
 		File.WriteAllText(DataFile("qatar_bestlap.rep"), "Ann\n3\n0\nEnglish\n0\n12500\n88 42 0 0\nbad line\n92 42 0 0.1\n");
 		Assert.Contains("ServletStoreLap", Load("challenge"));
+		Assert.DoesNotContain("OpenIntent()", Run("tap Share"));
 		Until(() => Text("Code") == "1");
 		Assert.Equal("1|qatar|0:12.500", Text("CodeMobile") + "|" + Text("Track") + "|" + Text("Time"));
 		Lap lap = server.laps[0];
@@ -75,6 +81,13 @@ public class OnlineTests : Game {
 		Assert.Equal("Ann 0:15.000 android", Text("Name3") + " " + Text("Time3") + " " + Find("Platform3").renderer.material.name);
 		Assert.Equal("moto_3", Find("Moto2").renderer.material.mainTexture.name);
 		Assert.Null(Find("Play4"));
+		Lap[] laps = server.laps.ToArray();
+		server.laps.Clear();
+		host.paced = true;
+		Run("tap Play2", "wait 1");
+		Assert.Equal("world_score", Engine.loadedLevel);
+		Assert.False(File.Exists(DataFile("vs_replay.rep")));
+		server.laps.AddRange(laps);
 		Assert.Contains("ServletDataById?id=2\n", Run("tap Play2"));
 		Until(() => Engine.loadedLevel == "profile");
 		Assert.StartsWith("Bob\n", File.ReadAllText(DataFile("vs_replay.rep")));

@@ -124,9 +124,8 @@ public class ChallengeMenuScript : MonoBehaviour {
 					
 					
 				case "Share":
-					// Before the upload finishes the code is still null, which also differs from
-					// "", so this branch runs with null.
-					if( code != "")
+					// Before the upload finishes the code is still null, so nothing is shared yet.
+					if( !string.IsNullOrEmpty(code) )
 						intentScript.OpenIntent( code );
 					break;
 					

@@ -54,7 +54,7 @@ public class GhostScript : MonoBehaviour {
 			return;
 		}
 		// At least two points are needed, since the first segment reads index 1.
-		if(replay.Count == 0) {
+		if(replay.Count < 2) {
 			return;
 		}
 		replayPlaying = true;
@@ -212,8 +212,7 @@ public class GhostScript : MonoBehaviour {
 	private void LoadReplay() {
 		string route;
 		
-		// The default here is 1 but 0 elsewhere, so an unset key loads the versus replay.
-		if(PlayerPrefs.GetInt("multiplayer", 1) == 0) {
+		if(PlayerPrefs.GetInt("multiplayer", 0) == 0) {
 			route = Application.persistentDataPath + Path.DirectorySeparatorChar + PlayerPrefs.GetString("track") + "_bestlap.rep";
 		} else {
 			route = Application.persistentDataPath + Path.DirectorySeparatorChar + "vs_replay.rep";

@@ -1047,7 +1047,14 @@ public class MainMenuScript : MonoBehaviour {
 			codeText.text = code;
 			www = new WWW(url_getcode+code);
 			loadUrl = true;
-			// The panel shows "Loading..." while the request runs.
+			// The panel shows "Loading..." while the request runs, and Play waits for the new
+			// response.
+			multiplayerReady = false;
+			multiplayerPlayButton.SetActive(false);
+			multiplayerLoadingText.text = "Loading...";
+			multiplayerNameText.text = "Name:";
+			multiplayerTimeText.text = "Time:";
+			multiplayerTrackText.text = "Track:";
 			multiplayerInfo.animation.Play("Alphafunding-fadein");
 			multiplayerInfoShown = true;
 		}

@@ -605,6 +605,8 @@ public class WorldScoresMenuScript : MonoBehaviour
 			if (www.isDone == true)
 			{
 				wwwIDProcessed = true;
+				// A failed download is not saved as the rival replay, and the board stays open.
+				if (www.error != null) return;
 				
 				string bestLapReplayFile = Application.persistentDataPath+System.IO.Path.DirectorySeparatorChar+"vs_replay.rep";
 				// The response body is saved as the rival replay, and the multiplayer flag is set,

@@ -269,6 +269,7 @@ namespace UnityEngine {
 	public class WWW {
 		private volatile bool finished;
 		private string body = "";
+		private string failure;
 
 		public WWW(string url) {
 			Engine.Log("www GET " + url);
@@ -288,13 +289,21 @@ namespace UnityEngine {
 			get { return finished ? body : ""; }
 		}
 
+		public string error {
+			get { return finished ? failure : null; }
+		}
+
 		private async void Fetch(string url, WWWForm form) {
 			using(HttpClient client = new HttpClient()) {
 				try {
 					HttpResponseMessage response = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
 					body = await response.Content.ReadAsStringAsync();
-				} catch(Exception) {
+					if(!response.IsSuccessStatusCode) {
+						failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
+				} catch(Exception e) {
 					body = "";
+					failure = e.Message;
 				}
 			}
 			finished = true;
