@@ -85,9 +85,9 @@ public class ChallengeMenuScript : MonoBehaviour {
 		replayData = "";
 		for (int i = 6; i < contents.Length; i++) {
 			string data = contents[i];
-			string[] tmp = data.Split(' ');
+			string[] fields = data.Split(' ');
 			// Only lines with exactly four space-separated fields are uploaded.
-			if (tmp.GetLength(0) == 4)
+			if (fields.GetLength(0) == 4)
 				replayData += data+"\n";
 		}
     }

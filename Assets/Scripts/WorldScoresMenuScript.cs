@@ -316,7 +316,7 @@ public class WorldScoresMenuScript : MonoBehaviour
 			
 			// The time arrives as whole milliseconds, unlike the results screen, which stores
 			// seconds as a float.
-			timeList[i].text = string.Empty + TimeInt2String(rowTime);
+			timeList[i].text = TimeInt2String(rowTime);
 			nameList[i].text = columns[2];
 
 			motoList[i].active = true;
@@ -479,9 +479,9 @@ public class WorldScoresMenuScript : MonoBehaviour
 			timeMesh.text = string.Empty;
 		}
 		
-		foreach (GameObject motoPlane in mobileList)
+		foreach (GameObject mobilePlane in mobileList)
 		{
-			motoPlane.active = false;
+			mobilePlane.active = false;
 		}
 		
 		foreach (GameObject countryPlane in countryList)
